@@ -13,6 +13,7 @@ public abstract class Play : IDisposable
     {
         Host.Reset();
         Scenes.Install();
+        Level.Install();
     }
 
     public virtual void Dispose() { Assert.Empty(Host.errors); }
