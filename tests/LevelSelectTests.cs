@@ -118,12 +118,11 @@ public class LevelSelectTests : Play
         Assert.Equal(day >= 7 ? "AllLevel" : "Level1", Scene);
     }
 
-    // LinuxPlayer: nothing answers the buy button there, so the block stays (see the report of issue 5).
     [Theory]
-    [InlineData(RuntimePlatform.Android, true)]
-    [InlineData(RuntimePlatform.IPhonePlayer, true)]
-    [InlineData(RuntimePlatform.LinuxPlayer, false)]
-    public void AnUnpaidPurchaseLiftsTheBlockAndKeepsDaySevenLocked(RuntimePlatform platform, bool lifts)
+    [InlineData(RuntimePlatform.Android)]
+    [InlineData(RuntimePlatform.IPhonePlayer)]
+    [InlineData(RuntimePlatform.LinuxPlayer)]
+    public void AnUnpaidPurchaseLiftsTheBlockAndKeepsDaySevenLocked(RuntimePlatform platform)
     {
         Host.Platform = platform;
         PlayerPrefs.SetInt("LevelUnLock", 2);
@@ -133,7 +132,7 @@ public class LevelSelectTests : Play
         Assert.True(On("BlockImage"));
         Assert.Single(TDGAVirtualCurrency.chargeRequests);
         Host.Run(0.5f);
-        Assert.Equal(lifts, !On("BlockImage"));
+        Assert.False(On("BlockImage"));
         Assert.Equal(2, PP.LevelUnLock);
         Assert.Empty(TDGAVirtualCurrency.chargeSuccesses);
         Assert.Equal("AllLevel", Opened("Level7"));
