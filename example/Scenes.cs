@@ -95,6 +95,7 @@ public static class Scenes
         }).ToArray();
         menu.SettingPanel = panels[0];
         menu.SkinPanel = panels[1];
+        Skins(panels[1]);
         menu.SharePanel = panels[2];
         menu.MakerPanel = panels[3];
         Button("LinkBtn", panels[2].transform, menu.ShareBtnClick2);
@@ -144,6 +145,51 @@ public static class Scenes
         sixth.GetComponent<FishMoveSingle>().time = 3;
         sixth.SetActive(false);
         Wake();
+    }
+
+    /// <summary>
+    /// The skins panel's content, on the plain panel of the Menu or of Level1: the skin card and its
+    /// browse buttons, the three-flower count, the flower, the introduction, the trails, six markers a
+    /// side and a LeanTouch for swipes. Its return button (made where missing) also calls close.
+    /// </summary>
+    public static SkinPanel Skins(GameObject panel, Action close = null)
+    {
+        bool active = panel.activeSelf;
+        panel.SetActive(false);
+        var t = panel.transform;
+        Make("Flower", t.Find("Bg") ?? Make("Bg", t, typeof(Image)).transform, typeof(Image));
+        var main = Make("Main", t).transform;
+        var middle = Make("Middle", main).transform;
+        foreach (var name in new[] { "TitleCount", "DescribetCount", "Describe" }) Make(name, middle, typeof(Text));
+        foreach (var name in new[] { "SkinImage", "Index1", "Lock" }) Make(name, middle, typeof(Image));
+        var down = Make("Down", main).transform;
+        Make("Count", down, typeof(Text));
+        var markers = new[] { "Left", "Right" }.Select(side => Enumerable.Range(1, 6).Select(i =>
+        {
+            var marker = Make(side + i, down, typeof(Image), typeof(CircleOrNo));
+            foreach (var state in new[] { "Reward", "NoReward", "Line" }) Make(state + marker.name, marker.transform, typeof(Image));
+            return marker;
+        }).ToArray()).ToArray();
+        Make("Introduction", t, typeof(Image), typeof(CloseIntroduction)).SetActive(false);
+        var skins = panel.AddComponent<SkinPanel>();
+        skins.skinImageArray = Enumerable.Range(1, 6).Select(i => Host.NewSprite("skin" + i, 1, 1)).ToArray();
+        skins.allLeft = markers[0];
+        skins.allRight = markers[1];
+        Button("StateButton", middle, skins.UseSkin);
+        Button("LeftBtn", main, skins.OnClickLeft);
+        Button("RightBtn", main, skins.OnClickRight);
+        var trails = Make("Tuowei", t).transform;
+        Make("paopao", trails, typeof(Image));
+        Button("paopaoClose", trails, skins.OnPaopaoClick);
+        Make("caihong", trails, typeof(Image));
+        Button("caihongClose", trails, skins.OnCaihongClick);
+        Make("caihongLock", trails, typeof(Image)).SetActive(false);
+        var back = (t.Find("ReturnBtn") ?? Button("ReturnBtn", t).transform).GetComponent<Button>();
+        back.onClick.AddListener(skins.CloseButtonClick);
+        if (close != null) back.onClick.AddListener(() => close());
+        Make("LeanTouch", t, typeof(LeanTouch));
+        panel.SetActive(active);
+        return skins;
     }
 
     static void AllLevel()

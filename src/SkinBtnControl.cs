@@ -50,6 +50,7 @@ public class SkinBtnControl : MonoBehaviour
                 // Moves the announcement to the next step, 3 higher.
                 PlayerPrefs.SetInt("HintReward", needThreeStarList[i] + 3);
                 messageCount += 1;
+                PlayerPrefs.SetInt("MessageCount", messageCount);
                 ShowMessage();
             }
         }

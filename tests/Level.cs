@@ -66,6 +66,11 @@ public static class Level
             At(result, "Bg/Succeed/Level2/LevelBg/Bud" + b + "/Bud", ui);
             At(result, "Bg/Succeed/Level2/LevelBg/Bud" + b + "/Flower", ui).SetActive(false);
         }
+        var reward = Host.Asset("PublicPrefabs/RewardHint");
+        reward.AddComponent<RewardHint>();
+        Make("Image", reward.transform, typeof(Image));
+        At(reward.transform, "Main/Use", typeof(Image), typeof(Button));
+        At(reward.transform, "Main/Sure", typeof(Image), typeof(Button));
         SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Level1") Build(); };
     }
 
@@ -165,6 +170,7 @@ public static class Level
         At(canvas, "SkinBtn/Message/Count", typeof(Text));
         var skinPanel = At(canvas, "SkinPanel", typeof(CanvasGroup));
         skinPanel.SetActive(false);
+        Skins(skinPanel, face.skinGo.GetComponent<SkinBtnControl>().Close);
         face.skinGo.GetComponent<SkinBtnControl>().skinBtn = face.skinGo;
         face.skinGo.GetComponent<SkinBtnControl>().skinPanel = skinPanel;
         face.GetComponent<PlayeBtnActive>().activeGoList = new[] { face.skillGo, face.skinGo, At(canvas, "PauseBtn", typeof(Image), typeof(Button)) }.ToList();
