@@ -27,6 +27,7 @@ public static class Scenes
         Make("LoadingText", loading.transform, typeof(Text));
         Make("LoadingImage", loading.transform, typeof(Image));
         Host.Asset("EffectPrefabs/bowen").AddComponent<SpriteRenderer>();
+        Host.Register("Image/NewFish0", Host.NewSprite("NewFish0", 1, 1));
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "Splash") Splash();

@@ -6,7 +6,7 @@ public class MenuMaker : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		
+		StartCoroutine(TextAnimation());
 	}
     /// <summary>
     /// 制作人面板出现的动画效果
