@@ -139,10 +139,11 @@ public class LevelSelectTests : Play
     }
 
     [Fact]
-    public void APaidStoreUnlocksTheFullVersion()
+    public void APaidStoreUnlocksTheFullVersionAndTheRainbow()
     {
         Host.Platform = RuntimePlatform.IPhonePlayer;
         Host.StorePays();
+        Level.Prefab(7);
         Open(25);
         Click("Canvas/ScrollView/Content/Level7");
         Click("Canvas/UnLockLevel/BuyBtn");
@@ -152,5 +153,11 @@ public class LevelSelectTests : Play
         Assert.False(On("BlockImage"));
         Assert.Single(TDGAVirtualCurrency.chargeSuccesses);
         Assert.Equal("Level1", Opened("Level7"));
+        Load("Menu");
+        Host.Frame();
+        Click("Canvas/Btn/SkinBtn");
+        Assert.True(Find<Button>("Canvas/SkinPanel/Tuowei/caihongClose").enabled);
+        Click("Canvas/SkinPanel/Tuowei/caihongClose");
+        Assert.Equal("彩虹", PlayerPrefs.GetString("tuowei"));
     }
 }
