@@ -78,8 +78,10 @@ namespace UnityEngine
                         now.Add(colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
                 Tell(pair, "OnTriggerExit2D");
-            foreach (var pair in now)
-                Tell(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            // A collider disabled by an earlier message of this step gets no more messages.
+            foreach (var pair in now.ToList())
+                if (Live(pair.Item1) && Live(pair.Item2)) Tell(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                else now.Remove(pair);
             touching = now;
         }
 
