@@ -139,7 +139,14 @@ public static class Level
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         Make("Rain", Root("2DGame").transform).SetActive(false);
-        Root("AllHintLevel", typeof(AllHintLevel));
+        var hints = Root("AllHintLevel", typeof(AllHintLevel)).transform;
+        foreach (var day in new[] { 2, 3, 4, 5, 14 })
+            At(hints, "HintLevel" + day + "/playerHint", typeof(SpriteRenderer)).tag = "playerHint";
+        At(hints, "HintLevel2/LotusLeaf/荷叶Finish/水", typeof(SpriteRenderer));
+        At(hints, "HintLevel3/HintLevel3Canvas/Main", typeof(CanvasGroup));
+        At(hints, "HintLevel5/LotusLeaf/荷叶6", typeof(SpriteRenderer));
+        At(hints, "HintLevel14/LotusLeaf/荷叶6", typeof(SpriteRenderer), typeof(LeafSink));
+        for (int i = 0; i < 5; i++) hints.GetChild(i).gameObject.SetActive(false);
         var skill = Root("SkillCanvas", typeof(SkillImage));
         Make("Filled", skill.transform, ui);
 
