@@ -44,7 +44,7 @@ public static class Level
             dew.AddComponent<SpriteRenderer>().sprite = Host.NewSprite("水滴", 1, 1);
             dew.AddComponent<CircleCollider2D>().isTrigger = true;
             dew.AddComponent<Dew>().Score = 10;
-            dew.transform.localScale = Vector3.one * 0.4f;
+            dew.transform.localScale = Vector3.one * 0.8f;
         }
         var result = Host.Asset("PanelPrefabs/ResultPanel").transform;
         result.gameObject.AddComponent<ResultPanel>();
@@ -117,7 +117,8 @@ public static class Level
 
     static void Build()
     {
-        var player = Root("Player", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(PlayerMove));
+        var controller = Root("LevelController", typeof(LevelController)).GetComponent<LevelController>();
+        var player = Make("Player", controller.transform, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(PlayerMove));
         player.tag = "Player";
         player.transform.localScale = Vector3.one * 0.3f;
         player.GetComponent<CircleCollider2D>().isTrigger = true;
@@ -128,7 +129,6 @@ public static class Level
         foreach (var star in new[] { "PlayerOneStar", "PlayerTwoStar", "PlayerThreeStar", "PlayerAbsorb" })
             Make(star, player.transform, typeof(SpriteRenderer), typeof(PlayerBeginAnimation)).GetComponent<SpriteRenderer>().enabled = false;
 
-        var controller = Root("LevelController", typeof(LevelController)).GetComponent<LevelController>();
         controller.playerSkinArray = Enumerable.Range(0, 7).Select(i => Host.NewSprite("skin" + i, 1, 1)).ToArray();
         controller.playerSkinArrayTexture = Enumerable.Range(0, 7).Select(i => new Texture { name = "trail" + i }).ToArray();
         var bubble = Make("汽化气泡1", controller.transform, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(BubbleMove));

@@ -93,9 +93,6 @@ public class LevelTests : Play
         Load("Level1");
         Host.Frame();
         Assert.True(On("Canvas/UnLock"));
-        // With no leaf to stand on, PlayerExit.Start reads the droplet's missing parent.
-        Assert.Contains("PlayerExit.Start", Assert.Single(Host.errors));
-        Host.errors.Clear();
     }
 
     [Fact]
