@@ -205,7 +205,7 @@ public class MenuTests : Play
     [Theory]
     [InlineData(RuntimePlatform.Android)]
     [InlineData(RuntimePlatform.IPhonePlayer)]
-    public void BackKeyAsksToLeaveTheMenuOnAndroidOnlyAndLeavesTheLevelSelect(RuntimePlatform platform)
+    public void BackKeyAsksToLeaveTheMenuOnAndroidOnlyLeavesTheLevelSelectAndPausesADay(RuntimePlatform platform)
     {
         Host.Platform = platform;
         Load("Menu");
@@ -219,5 +219,12 @@ public class MenuTests : Play
         Host.Press(KeyCode.Escape);
         Host.Frame();
         Assert.Equal("Menu", Scene);
+        PlayerPrefs.SetString("hintzhongli", "");
+        Level.Play(8);
+        Host.RunUntil(() => LevelController.instance.CanMove, 10);
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(LevelController.instance.isPause && GameObject.Find("Canvas/PausePanel/Main"));
+        Assert.Equal("Level1", Scene);
     }
 }
