@@ -180,6 +180,7 @@ public static class Level
         Skins(skinPanel, face.skinGo.GetComponent<SkinBtnControl>().Close);
         face.skinGo.GetComponent<SkinBtnControl>().skinBtn = face.skinGo;
         face.skinGo.GetComponent<SkinBtnControl>().skinPanel = skinPanel;
+        face.skinGo.GetComponent<Button>().onClick.AddListener(face.skinGo.GetComponent<SkinBtnControl>().SkinBtnClick);
         face.GetComponent<PlayeBtnActive>().activeGoList = new[] { face.skillGo, face.skinGo, At(canvas, "PauseBtn", typeof(Image), typeof(Button)) }.ToList();
         At(canvas, "PauseBtn").GetComponent<Button>().onClick.AddListener(face.pausePanel.GetComponent<PausePanel>().ShowOrHide);
 

@@ -67,7 +67,7 @@ public class SkinTests : Play
         Assert.Equal("skin2", Droplet);
         Assert.True(Drop.Find("tuowei1").gameObject.activeSelf);
         Assert.False(Drop.Find("caihong").gameObject.activeSelf);
-        Find<SkinBtnControl>("Canvas/SkinBtn").SkinBtnClick();
+        Click("Canvas/SkinBtn");
         Host.Run(0.4f);
         Assert.False(On(P + "Introduction"));
         Click(P + "Main/Middle/StateButton");
@@ -150,7 +150,7 @@ public class SkinTests : Play
             Host.Frame();
             Assert.Equal(badge, Text("Canvas/SkinBtn/Message/Count"));
         }
-        Find<SkinBtnControl>("Canvas/SkinBtn").SkinBtnClick();
+        Click("Canvas/SkinBtn");
         Host.Run(0.4f);
         Click(P + "ReturnBtn");
         Assert.False(On("Canvas/SkinBtn/Message"));

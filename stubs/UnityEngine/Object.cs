@@ -260,7 +260,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour b && go.activeInHierarchy) { Life.Wake(b); Life.Refresh(b); }
             }
         }
-        public bool isActiveAndEnabled { get { return on && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

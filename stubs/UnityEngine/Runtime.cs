@@ -142,7 +142,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get { return Host.buildOrder.IndexOf(name); } }
     }
 
     public static class SceneManager
