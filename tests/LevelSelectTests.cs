@@ -6,7 +6,7 @@ using Xunit;
 public class LevelSelectTests : Play
 {
     static Transform Card(int n) { return GameObject.Find("Canvas/ScrollView/Content/Level" + n).transform; }
-    static bool On(string path) { return GameObject.Find("Canvas").transform.Find(path).gameObject.activeSelf; }
+    static new bool On(string path) { return GameObject.Find("Canvas").transform.Find(path).gameObject.activeSelf; }
     static int Page { get { return Find<AllLevelSwipe>("Canvas/ScrollView").currentIdex; } }
 
     static void Open(int level)

@@ -38,7 +38,6 @@ public class LevelTests : Play
     }
 
     static Transform Get(string path) { return GameObject.Find(path).transform; }
-    static bool On(string path) { return GameObject.Find(path); }
     static Transform Lotus(string leaf) { return Get("2DGame/LevelPrefabs8/LotusLeaf/" + leaf); }
 
     [Fact]

@@ -25,6 +25,7 @@ public abstract class Play : IDisposable
     }
 
     protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+    protected static bool On(string path) { return GameObject.Find(path); }
     protected static void Click(string path) { Find<Button>(path).onClick.Invoke(); }
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 }

@@ -8,7 +8,6 @@ using Xunit;
 public class SkinTests : Play
 {
     const string P = "Canvas/SkinPanel/", Hint = "Canvas/RewardHint(Clone)";
-    static bool On(string path) { return GameObject.Find(path); }
     static string Text(string path) { return Find<Text>(path).text; }
     static Transform Drop { get { return LevelController.instance.PlayerTr; } }
     static string Droplet { get { return Drop.GetComponent<SpriteRenderer>().sprite.name; } }
