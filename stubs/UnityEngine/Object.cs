@@ -94,12 +94,14 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
             {
                 if (!(pair.Key is Component) || pair.Key is Transform) continue;
-                for (Type t = pair.Key.GetType(); t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+                // The life cycle's own flags (MonoBehaviour's) start afresh in the copy.
+                for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
                 {
+                    if (t == typeof(MonoBehaviour)) continue;
                     bool engine = t.Assembly == typeof(Object).Assembly;
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (engine ? f.Name == "go" : !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)))
+                        if (!(engine || f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)))
                             continue;
                         f.SetValue(pair.Value, Copy(f.GetValue(pair.Key), map));
                     }
