@@ -110,10 +110,7 @@ namespace UnityEngine
         public static void Click(Vector3 position) { mousePosition = position; mouseDown = mouseUp = true; }
 
         /// <summary>Plays game time in frames of 1/60 s.</summary>
-        public static void Run(float seconds)
-        {
-            for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Frame();
-        }
+        public static void Run(float seconds) { RunUntil(() => false, seconds); }
 
         /// <summary>Plays frames until the condition holds; false if it still fails after that long.</summary>
         public static bool RunUntil(Func<bool> condition, float seconds)

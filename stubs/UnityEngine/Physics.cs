@@ -61,20 +61,26 @@ namespace UnityEngine
 
         static bool Live(Collider2D c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
-        static IEnumerable<T> All<T>() where T : Component
+        internal static List<T> All<T>() where T : Component
         {
             return Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+        }
+
+        // The overlapping pairs, one of them a trigger, each in a fixed order.
+        internal static HashSet<(T, T)> Pairs<T>(List<T> colliders, Func<T, bool> trigger, Func<T, T, bool> overlap) where T : Component
+        {
+            var pairs = new HashSet<(T, T)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                    if ((trigger(colliders[i]) || trigger(colliders[j])) && overlap(colliders[i], colliders[j]))
+                        pairs.Add(colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
+            return pairs;
         }
 
         internal static void Step(float dt)
         {
             foreach (var body in All<Rigidbody2D>()) body.transform.position += (Vector3)(body.velocity * dt);
-            var colliders = All<Collider2D>().Where(c => c.enabled).ToList();
-            var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
-                    if ((colliders[i].isTrigger || colliders[j].isTrigger) && Overlap(colliders[i], colliders[j]))
-                        now.Add(colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
+            var now = Pairs(All<Collider2D>().Where(c => c.enabled).ToList(), c => c.isTrigger, Overlap);
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
                 Tell(pair, "OnTriggerExit2D");
             // A collider disabled by an earlier message of this step gets no more messages.
@@ -84,7 +90,7 @@ namespace UnityEngine
             touching = now;
         }
 
-        static void Tell((Collider2D a, Collider2D b) pair, string message)
+        internal static void Tell<T>((T a, T b) pair, string message) where T : Component
         {
             if (pair.a && pair.a.gameObject.activeInHierarchy) Life.Send(pair.a.gameObject, message, pair.b, true, false);
             if (pair.b && pair.b.gameObject.activeInHierarchy) Life.Send(pair.b.gameObject, message, pair.a, true, false);
@@ -204,30 +210,15 @@ namespace UnityEngine
 
         internal static void Reset() { touching.Clear(); }
 
-        static List<BoxCollider> Boxes()
-        {
-            return Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
-        }
+        static List<BoxCollider> Boxes() { return Physics2D.All<BoxCollider>().Where(b => b.enabled).ToList(); }
 
         internal static void Step(float dt)
         {
-            foreach (var body in Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
-                body.transform.position += body.velocity * dt;
-            var boxes = Boxes();
-            var now = new HashSet<(BoxCollider, BoxCollider)>();
-            for (int i = 0; i < boxes.Count; i++)
-                for (int j = i + 1; j < boxes.Count; j++)
-                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && Overlap(boxes[i], boxes[j]))
-                        now.Add(boxes[i].id < boxes[j].id ? (boxes[i], boxes[j]) : (boxes[j], boxes[i]));
-            foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Tell(pair, "OnTriggerExit");
-            foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Tell(pair, "OnTriggerEnter");
+            foreach (var body in Physics2D.All<Rigidbody>()) body.transform.position += body.velocity * dt;
+            var now = Physics2D.Pairs(Boxes(), b => b.isTrigger, Overlap);
+            foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Physics2D.Tell(pair, "OnTriggerExit");
+            foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Physics2D.Tell(pair, "OnTriggerEnter");
             touching = now;
-        }
-
-        static void Tell((BoxCollider a, BoxCollider b) pair, string message)
-        {
-            if (pair.a && pair.a.gameObject.activeInHierarchy) Life.Send(pair.a.gameObject, message, pair.b, true, false);
-            if (pair.b && pair.b.gameObject.activeInHierarchy) Life.Send(pair.b.gameObject, message, pair.a, true, false);
         }
 
         // Boxes overlap where their outlines in the plane do and their depths meet.
