@@ -314,13 +314,12 @@ namespace UnityEngine
             return methods[key] = found;
         }
 
-        internal static bool Call(MonoBehaviour b, string name)
+        internal static void Call(MonoBehaviour b, string name)
         {
             var m = Method(b.GetType(), name, 0);
-            if (m == null) return false;
+            if (m == null) return;
             object result = Run(() => m.Invoke(b, null));
             if (result is IEnumerator routine) b.StartCoroutine(routine);
-            return true;
         }
 
         internal static object Run(Func<object> call)
