@@ -114,7 +114,7 @@ public static class Scenes
         }
         buttons[3].GetComponent<Button>().onClick.AddListener(menu.ShareBtnClick);
         buttons[4].GetComponent<Button>().onClick.AddListener(menu.MakerBtnClick);
-        btn.GetComponent<PlayeBtnActive>().activeGoList = buttons;
+        btn.GetComponent<PlayeBtnActive>().activeGoList.Add(buttons[0]);
 
         var pond = Root("2DGame").transform;
         var bg = Make("Bg", pond, typeof(SpriteRenderer), typeof(BoxCollider), typeof(BgClickEffect));

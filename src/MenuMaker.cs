@@ -5,7 +5,7 @@ using UnityEngine;
 public class MenuMaker : MonoBehaviour {
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		StartCoroutine(TextAnimation());
 	}
     /// <summary>

@@ -137,7 +137,7 @@ public class MenuTests : Play
     {
         Load("Menu");
         Host.Frame();
-        var buttons = Find<PlayeBtnActive>("Canvas/Btn").activeGoList.Select(b => b.GetComponent<Image>()).ToList();
+        var play = Find<Image>("Canvas/Btn/PlayBtn");
         foreach (var name in new[] { "Setting", "Skin", "Share", "Maker" })
         {
             Click("Canvas/Btn/" + name + "Btn");
@@ -146,34 +146,40 @@ public class MenuTests : Play
             Assert.InRange(panel.GetComponent<CanvasGroup>().alpha, 0.4f, 0.6f);
             Host.Run(0.2f);
             Assert.Equal(1, panel.GetComponent<CanvasGroup>().alpha, 3);
-            Assert.All(buttons, b => Assert.Equal(0, b.color.a, 3));
+            Assert.Equal(0, play.color.a, 3);
             if (name == "Share") Click("Canvas/SharePanel/LinkBtn");
             Click("Canvas/" + name + "Panel/ReturnBtn");
             Host.Run(0.25f);
             Assert.True(panel.activeSelf);
             Host.Run(0.1f);
             Assert.False(panel.activeSelf);
-            Assert.All(buttons, b => Assert.Equal(1, b.color.a, 3));
+            Assert.Equal(1, play.color.a, 3);
         }
         Assert.StartsWith("https://", Assert.Single(Host.openedUrls));
     }
 
     [Fact]
-    public void MakersPanelShowsItsLogoThenItsFiveLinesInTurnAndRepeats()
+    public void MakersPanelShowsItsLogoThenItsFiveLinesInTurnAndRepeatsAtEveryOpening()
     {
         Load("Menu");
         Host.Frame();
-        Click("Canvas/Btn/MakerBtn");
-        var panel = GameObject.Find("Canvas/MakerPanel").transform;
-        string seen = "";
-        for (int i = 0; i < 32; i++)
+        var panel = GameObject.Find("Canvas").transform.Find("MakerPanel");
+        for (int opening = 0; opening < 2; opening++)
         {
-            Host.Run(0.5f);
-            int lines = Enumerable.Range(1, 5).Count(n => panel.Find("Text" + n).GetComponent<Text>().color.a > 0.99f);
-            string now = panel.Find("Logo").GetComponent<Image>().color.a > 0.99f ? "L" : lines > 0 ? lines.ToString() : "";
-            if (now != "" && !seen.EndsWith(now)) seen += now;
+            Click("Canvas/Btn/MakerBtn");
+            string seen = "";
+            for (int i = 0; i < 32; i++)
+            {
+                Host.Run(0.5f);
+                int lines = Enumerable.Range(1, 5).Count(n => panel.Find("Text" + n).GetComponent<Text>().color.a > 0.99f);
+                string now = panel.Find("Logo").GetComponent<Image>().color.a > 0.99f ? "L" : lines > 0 ? lines.ToString() : "";
+                if (now != "" && !seen.EndsWith(now)) seen += now;
+            }
+            Assert.Equal("L12345L", seen);
+            Click("Canvas/MakerPanel/ReturnBtn");
+            Host.Run(0.35f);
+            Assert.False(panel.gameObject.activeSelf);
         }
-        Assert.Equal("L12345L", seen);
     }
 
     [Fact]
@@ -184,10 +190,12 @@ public class MenuTests : Play
         Click("Canvas/Btn/SkinBtn");
         Host.Run(0.5f);
         var skin = GameObject.Find("Canvas/SkinPanel");
+        var faded = Find<PlayeBtnActive>("Canvas/Btn").activeGoList.Select(b => b.GetComponent<Image>()).ToList();
+        Assert.All(faded, b => Assert.Equal(0, b.color.a, 3));
         Touch(GameObject.Find("Canvas/SkinPanel/Bg"));
         Host.Run(0.35f);
         Assert.False(skin.activeSelf);
-        Assert.Equal(1, Find<Image>("Canvas/Btn/PlayBtn").color.a, 3);
+        Assert.All(faded, b => Assert.Equal(1, b.color.a, 3));
         Load("AllLevel");
         var canvas = GameObject.Find("Canvas").transform;
         var panel = Scenes.Make("Panel", canvas, typeof(CanvasGroup));
