@@ -31,7 +31,7 @@ public class MyAppleIAP : MonoBehaviour, IStoreListener
 
     public void OnPurchaseClicked()
     {
-        if (Application.platform != RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             m_Controller.InitiatePurchase("com.helu.1001");
         }

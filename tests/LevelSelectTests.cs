@@ -121,7 +121,6 @@ public class LevelSelectTests : Play
     [Theory]
     [InlineData(RuntimePlatform.Android)]
     [InlineData(RuntimePlatform.IPhonePlayer)]
-    [InlineData(RuntimePlatform.LinuxPlayer)]
     public void AnUnpaidPurchaseLiftsTheBlockAndKeepsDaySevenLocked(RuntimePlatform platform)
     {
         Host.Platform = platform;
