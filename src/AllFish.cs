@@ -72,7 +72,7 @@ public class AllFish : MonoBehaviour
         foreach (GameObject go2 in AnimationFishList)
         {
             go2.transform.localEulerAngles = Vector3.zero;
-            LeanTween.moveLocalY(go2, go2.transform.position.y + 1.5f, 2f);
+            LeanTween.moveLocalY(go2, go2.transform.localPosition.y + 1.5f, 2f);
         }
         yield return new WaitForSeconds(2f);
 
@@ -176,7 +176,7 @@ public class AllFish : MonoBehaviour
         foreach(GameObject go in AnimationFishList)
         {
             go.transform.localEulerAngles = new Vector3(0, 0, 180);
-            LeanTween.moveLocalY(go, go.transform.position.y - 2.07f, 3f);
+            LeanTween.moveLocalY(go, go.transform.localPosition.y - 2.07f, 3f);
         }
         LeanTween.moveLocalY(GameObject.Find("2DGame/LevelPrefabs7/LotusLeaf/荷叶6 (1)"), GameObject.Find("2DGame/LevelPrefabs7/LotusLeaf/荷叶6 (1)").transform.localPosition.y - 2.07f, 3f).setOnComplete(()=> {
             LevelController.instance.CanMove = true;

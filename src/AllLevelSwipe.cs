@@ -10,7 +10,7 @@ public class AllLevelSwipe : MonoBehaviour {
     float targethorizontal;
     Vector2 swipe;
     public GameObject blockImage;
-    private void Start()
+    private void Awake()
     {
         rect = transform.GetComponent<ScrollRect>();
     }
@@ -72,6 +72,7 @@ public class AllLevelSwipe : MonoBehaviour {
     public void SetPage(int value)
     {
         currentIdex = value;
+        targethorizontal = ScrollBallValue[value];
         rect.horizontalNormalizedPosition = ScrollBallValue[value];
     }
 }

@@ -14,6 +14,8 @@ public class Fish : MonoBehaviour
 
 	private float timer = 0.5f;
 
+	private bool isClick;
+
 	public string[] colorStringArray = new string[0];
 
 	private System.Collections.Generic.List<int[]> ColorList = new System.Collections.Generic.List<int[]>();
@@ -72,18 +74,29 @@ public class Fish : MonoBehaviour
 		base.transform.Rotate(-base.transform.forward * (float)degrees);
 	}
 
+	private void Update()
+	{
+		// A tap holds for one frame only, so it is kept here for the next physics step.
+		if (Input.GetMouseButtonDown(0))
+		{
+			isClick = true;
+		}
+	}
+
 	private void FixedUpdate()
 	{
 		if ((bool)LevelController.instance && LevelController.instance.isPause)
 		{
 			rigid.velocity = Vector2.zero;
+			isClick = false;
 			return;
 		}
 		// Speed is move times the frame delta, so move 30 at a 0.02 s step gives a velocity of 0.6
 		// units per second.
 		rigid.velocity = base.transform.up * Time.deltaTime * (float)move;
-		if (Input.GetMouseButtonDown(0))
+		if (isClick)
 		{
+			isClick = false;
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			// The third argument sits in the maxDistance slot, so the layer mask value is read as
 			// a ray length.

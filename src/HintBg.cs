@@ -64,6 +64,7 @@ public class HintBg : MonoBehaviour {
             return;
         }
         isShow = false;
+        StopCoroutine("InvokeShow");
         AudioControler.instance.PlaySound("ExitButton");
         LeanTween.alphaCanvas(GetComponent<CanvasGroup>(), 0, 0.5f);
         transform.GetComponent<CanvasGroup>().blocksRaycasts = false;

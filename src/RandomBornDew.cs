@@ -29,11 +29,10 @@ public class RandomBornDew : MonoBehaviour {
     //time类型动态生成水滴
     void Born()
     {
-        currentDew += 1;
-        // The counter goes up even when spawning is skipped, so paused or over-cap calls still use
-        // up a slot.
-        if (currentDew > 3 || LevelController.instance.isPause)
+        // Only dew that is spawned takes a slot, so paused or over-cap calls use up none.
+        if (currentDew >= 3 || LevelController.instance.isPause)
             return;
+        currentDew += 1;
         int tempRandom = Random.Range(1, 8);
         var prefab = Resources.Load("Dew/水滴" + tempRandom) as GameObject;
         GameObject obj = Instantiate(prefab);

@@ -71,7 +71,7 @@ public class UserFace: MonoBehaviour
     {
         // These paths are fixed: HideLevel2 must sit under LevelPrefabs13, and Canvas must have a
         // Black child with a CanvasGroup.
-        GameObject hideLevel1 = GameObject.Find("2DGame/LevelPrefabs13/HideLevel2");
+        GameObject hideLevel1 = GameObject.Find("2DGame/LevelPrefabs13").transform.Find("HideLevel2").gameObject;
         hideLevel1.gameObject.SetActive(true);
         var player = LevelController.instance.PlayerTr;
         GameObject camera1 = hideLevel1.transform.Find("HideLevel2Camera").gameObject;

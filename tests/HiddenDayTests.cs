@@ -36,7 +36,11 @@ public class HiddenDayTests : Play
             fish.tag = "AnimationFish";
             fish.transform.localPosition = V(i, -6);
         }
-        if (day == 7) Leaf(lotus, "荷叶6 (1)", V(6, 3));
+        if (day == 7)
+        {
+            Leaf(lotus, "荷叶6 (1)", V(6, 3));
+            all.localPosition = V(0, 1);
+        }
         if (day == 20) Leaf(lotus, "荷叶5 (4)", V(12, -1));
         if (day == 13)
         {
@@ -55,7 +59,7 @@ public class HiddenDayTests : Play
             var h = Pond(level, "HideLevel1", V(40, 0), typeof(HideLevel1Camera), h1 => At(h1, "LotusLeaf").transform, "荷叶1", "荷叶6 (1)", "HideFinish");
             h.Find("LotusLeaf/荷叶6 (1)").localPosition = V(2.8f, 0);
             h.Find("LotusLeaf/HideFinish").localPosition = V(4.4f, -4.4f);
-            At(h, "AllFish");
+            At(h, "AllFish").transform.localPosition = V(0, 1);
             At(h, "Fish", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(FishInWater)).transform.localPosition = V(2.8f, 0);
             Host.Asset("Fish/PathFish").AddComponent<SpriteRenderer>();
         }
@@ -135,7 +139,7 @@ public class HiddenDayTests : Play
         Assert.Equal("把鱼儿送到荷叶边缘", Story);
         Host.RunUntil(() => C.CanMove, 15);
         Near(44.4f, -2.9f, pond.Find("HideFinish"));
-        Near(45.04f, -2.68f, F("9/HideLevel1/AllFish/PathFish(Clone)"));
+        Near(45.04f, -1.68f, F("9/HideLevel1/AllFish/PathFish(Clone)"));
         Go(pond.Find("HideFinish"), 0, 0, () => !C.CanMove);
         Host.RunUntil(() => C.CanMove, 15);
         Assert.Equal("荷叶8 (3)", P.parent.name);
@@ -165,10 +169,15 @@ public class HiddenDayTests : Play
         Assert.Equal("荷叶8 (1)", P.parent.name);
         Assert.Equal("Main Camera", Camera.main.name);
         Assert.True(skill.interactable);
+        Host.Run(3);
+        Trigger(P.parent, "Hide5", P.localPosition, typeof(HideFinish));
+        Host.Run(4);
+        Assert.Equal("荷叶8", P.parent.name);
+        Assert.Equal("HideLevel2Camera", Camera.main.name);
     }
 
     [Theory]
-    [InlineData(7, "荷叶6 (1)", 6, 0.93f, 4.76f, 4.82f)]
+    [InlineData(7, "荷叶6 (1)", 6, 0.93f, 4.76f, 5.82f)]
     [InlineData(20, "荷叶5 (4)", 7.97f, 5.58f, 9.44f, 4.49f)]
     public void FishScenes(int day, string leaf, float x, float y, float fishX, float fishY)
     {
@@ -177,6 +186,14 @@ public class HiddenDayTests : Play
         Trigger(C.transform, "Hide" + (day == 7 ? 4 : 3), V(1.2f, 0), typeof(HideFinish));
         Host.RunUntil(() => C.CanMove, 10);
         Go(C.transform, 1, 0, () => AllFish.instance.AnimationFishList.Any());
+        if (day == 7)
+        {
+            var fish0 = F("7/AllFish/Fish0");
+            float low = 100;
+            Go(C.transform, 1, 0, () => fish0.position.y > 4.8f);
+            Go(C.transform, 1, 0, () => { low = Math.Min(low, fish0.position.y); return C.CanMove; });
+            Assert.Equal(2.75f, low, 2);
+        }
         Go(C.transform, 1, 0, () => false, 10);
         Near(x, y, F(day + "/LotusLeaf/" + leaf));
         Near(fishX, fishY, F(day + "/AllFish/Fish0"));

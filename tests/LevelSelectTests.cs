@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -82,11 +83,16 @@ public class LevelSelectTests : Play
     }
 
     [Theory]
-    [InlineData(4, 0, 500)]
-    [InlineData(25, 6, -500)]
-    public void ThePlayedDaysPageIsShownAndSwipesStopAtTheEnds(int level, int page, float dx)
+    [InlineData(4, 0, 500, false)]
+    [InlineData(25, 6, -500, false)]
+    [InlineData(25, 6, -500, true)]
+    public void ThePlayedDaysPageIsShownAndSwipesStopAtTheEnds(int level, int page, float dx, bool swipeStartsLast)
     {
+        // Unity keeps no Start order between scripts: here AllLevel may start before AllLevelSwipe.
+        if (swipeStartsLast) SceneManager.sceneLoaded += (s, m) => { if (s.name == "AllLevel") Find<AllLevelSwipe>("Canvas/ScrollView").enabled = false; };
         Open(level);
+        Find<AllLevelSwipe>("Canvas/ScrollView").enabled = true;
+        Host.Frame();
         Assert.True(Card(level).Find("BgLight").gameObject.activeSelf);
         Assert.Equal(page, Page);
         Swipe(dx);

@@ -118,6 +118,22 @@ public class LevelTests : Play
         }
     }
 
+    [Fact]
+    public void PausingAsAHintOpensHidesItUntilResumeGivesControlBack()
+    {
+        PlayerPrefs.SetString("hintzhongli", "x");
+        Level.Play(2);
+        var hint = Find<HintBg>("Canvas/HintBg");
+        Assert.True(Host.RunUntil(() => hint.isShow, 10));
+        Click("Canvas/PauseBtn");
+        Host.Run(2);
+        Assert.Equal(0, hint.GetComponent<CanvasGroup>().alpha);
+        Find<PausePanel>("Canvas/PausePanel").ShowOrHide();
+        Host.Run(1);
+        Assert.Equal(0, hint.GetComponent<CanvasGroup>().alpha);
+        Assert.True(LevelController.instance.CanMove);
+    }
+
     [Theory]
     [InlineData(0, 0.03f, "eatDewLight2", "泡泡")]
     [InlineData(1, 0.09f, "eatDewLight2", "彩虹")]
@@ -254,6 +270,22 @@ public class LevelTests : Play
         Assert.Equal(80, text.localPosition.y);
         Host.Run(12);
         Assert.Equal(first + 1, born());
+    }
+
+    [Fact]
+    public void DewBornOnATimedDayStopsAtThreeAndIsBornAgainOnceEaten()
+    {
+        Level.Prefab(10).Find("荷叶1").gameObject.AddComponent<RandomBornDew>();
+        var p = Start(10).PlayerTr;
+        Func<Transform[]> born = () => Enumerable.Range(0, p.parent.childCount).Select(p.parent.GetChild).Where(t => t.name.StartsWith("水滴")).ToArray();
+        Host.Run(65);
+        var dew = born();
+        Assert.Equal(3, dew.Length);
+        p.localPosition = new Vector3(dew[0].localPosition.x, dew[0].localPosition.y, p.localPosition.z);
+        Assert.True(Host.RunUntil(() => !dew[0], 5));
+        Assert.Equal(2, born().Length);
+        Host.Run(10);
+        Assert.Equal(3, born().Length);
     }
 
     [Fact]

@@ -74,8 +74,17 @@ public class MenuTests : Play
             Assert.InRange(Vector3.Angle(way, Fish(n).up), 0, 1);
             Assert.InRange(way.magnitude, n == 2 ? 0.95f : 0.15f, n == 2 ? 1.05f : 0.35f);
         }
+        // A tap is seen in any frame, one with a fixed step or not (a frame is 1/60 s, a step 1/50 s).
+        for (int i = 0; i < 6; i++)
+        {
+            Fish(2).GetComponent<Fish>().move = 30;
+            Tap(Fish(2).position);
+            Host.Run(4 / 60f);
+            Assert.Equal(125, Fish(2).GetComponent<Fish>().move);
+        }
         Ripples();
         Tap(new Vector3(-3, 3, 0));
+        Host.Run(3 / 60f);
         // One from the pond's BgClickEffect, one from the first fish's own tap check.
         Assert.Equal(new[] { new Vector2(-3, 3), new Vector2(-3, 3) }, Ripples());
     }

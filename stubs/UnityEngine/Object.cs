@@ -275,8 +275,11 @@ namespace UnityEngine
             var m = Life.Method(GetType(), methodName, value == null ? 0 : 1) ?? Life.Method(GetType(), methodName, 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return StartCoroutine(routine);
+            var c = StartCoroutine(routine);
+            if (c != null) c.method = methodName;
+            return c;
         }
+        public void StopCoroutine(string methodName) { Host.coroutines.RemoveAll(c => c.owner == this && c.method == methodName); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Invocation(this, methodName, Time.time + time, -1)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
