@@ -37,7 +37,7 @@ public class AbsorbEffect : MonoBehaviour
     void OnChangeToBubble()
     {
         transform.GetComponent<SpriteRenderer>().sprite = null;
-        transform.GetComponent<Animator>().StopPlayback();
+        transform.GetComponent<Animator>().CrossFade("Idle", 0);
     }
 
 

@@ -44,6 +44,7 @@ public class AllLevel : MonoBehaviour {
                 {
                     HaveLightButton.GetComponent<LevelBroad>().HideBgBroad();
                 }
+                HaveLightButton = go;
                 GameController.instance.playingLevel = int.Parse(levelName.Remove(0, 5));
                 AudioControler.instance.PlaySound("游戏主界面LOGO音效");
                 // 判断按钮被点击时，进入指定的关卡

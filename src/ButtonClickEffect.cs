@@ -10,7 +10,7 @@ public class ButtonClickEffect : MonoBehaviour
     }
     public void OnButtonClick()
     {
-        LeanTween.pause(gameObject);
+        LeanTween.cancel(gameObject);
         transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         LeanTween.scale(gameObject, Vector3.one,0.3f).setEaseOutBack().setOnComplete(() =>
         {

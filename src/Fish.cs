@@ -41,7 +41,7 @@ public class Fish : MonoBehaviour
 			// for example "255,128,0", or int.Parse and the array indexing throw here.
 			ColorInvert();
 			int index = Random.Range(0, ColorList.Count);
-			base.transform.GetComponent<SpriteRenderer>().color = Color.white;
+			base.transform.GetComponent<SpriteRenderer>().color = ColorList.Count > 0 ? new Color(ColorList[index][0] / 255f, ColorList[index][1] / 255f, ColorList[index][2] / 255f) : Color.white;
 		}
 		rigid = base.transform.GetComponent<Rigidbody>();
 		// Every 3 seconds the fish turns by -45 to 44 degrees and gets a new speed of 25 to 39.

@@ -31,13 +31,14 @@ public class GameController : MonoBehaviour {
 
     void Awake()
     {
-        // The first instance is kept across scene loads. Later copies are deactivated.
+        // The first instance is kept across scene loads. Later copies are deactivated and go with
+        // their scene.
         if (instance == null) instance = this;
         else
         {
             gameObject.SetActive(false);
         }
-        DontDestroyOnLoad(gameObject);
+        if (instance == this) DontDestroyOnLoad(gameObject);
 
         currentLevel = PlayerPrefs.GetInt("Level", 1);
         // Replaces the default of 2 with the saved level.
@@ -102,6 +103,8 @@ public class GameController : MonoBehaviour {
     }
     void OnDestroy()
     {
+        // Only the kept instance ends the session.
+        if (instance != this) return;
         Debug.Log("退出游戏");
         TalkingDataGA.OnEnd();
         Debug.Log("onDestroy");

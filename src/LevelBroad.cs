@@ -43,8 +43,9 @@ public class LevelBroad : MonoBehaviour {
     public void SetBgBroad()
     {
         transform.Find("BgLight").gameObject.SetActive(true);
+        LeanTween.cancel(transform.Find("BgLight").gameObject);
         // BgLight pulses between 0.15 alpha and 150/255 (about 0.59), ping-ponging until
-        // HideBgBroad deactivates it.
+        // HideBgBroad stops and deactivates it.
         LeanTween.alpha(transform.Find("BgLight").GetComponent<RectTransform>(), 0.15f, 0.5f).setOnComplete(
         () =>
         {
@@ -55,6 +56,7 @@ public class LevelBroad : MonoBehaviour {
     //当该按钮没有被选中时，按钮不播放动画
     public void HideBgBroad()
     {
+        LeanTween.cancel(transform.Find("BgLight").gameObject);
         transform.Find("BgLight").gameObject.SetActive(false);
     }
 }

@@ -151,7 +151,7 @@ public class LevelStory : MonoBehaviour {
 		// Pulses the pause-button hand icon: it fades in and then back out, repeating eight times.
 		LeanTween.alpha(GameObject.Find("Canvas/PauseHand").GetComponent<RectTransform>(),1,0.75f).setOnComplete(()=>{
 			LeanTween.alpha(GameObject.Find("Canvas/PauseHand").GetComponent<RectTransform>(),0,0.75f);
-		}).setRepeat(8);
+		}).setLoopPingPong(8);
 	}
 	IEnumerator Story5()
 	{

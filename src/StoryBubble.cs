@@ -34,7 +34,7 @@ public class StoryBubble : MonoBehaviour {
     public void StartBubble()
     {
         isStart = true;
-        // fillAmount is not reset here, so a bubble started again after it emptied ends at once.
+        filled.fillAmount = 1;
         filled.gameObject.SetActive(true);
     }
 

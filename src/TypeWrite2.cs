@@ -51,12 +51,12 @@ public class TypeWrite2 : MonoBehaviour {
     void Typing()
     {
         //判断条件
-        if (sContent.Length - 1 == curPos)
+        if (sContent.Length - 1 <= curPos)
         {
             CancelInvoke("Typing");//取消打字机的显示
             AudioControler.instance.StopOneClip();
         }
-        Showtext.text += sContent.Substring(curPos, 1);//打字机显示过程，。。。
+        Showtext.text += sContent.Substring(curPos, Mathf.Min(1, sContent.Length));//打字机显示过程，。。。
         curPos++;//判断当前显示时候长度
     }
 }

@@ -12,7 +12,7 @@ public class LTDescr
 {
     internal GameObject target;
     internal float time, passed;
-    internal bool started, paused, backwards;
+    internal bool started, backwards;
     internal int loopCount;
     internal LeanTweenType loopType = LeanTweenType.once;
     internal Func<float, float> ease = t => t;
@@ -34,6 +34,8 @@ public class LTDescr
         return this;
     }
     public LTDescr setLoopPingPong() { return setLoopType(LeanTweenType.pingPong); }
+    /// <summary>Back and forth that many times, -1 for ever.</summary>
+    public LTDescr setLoopPingPong(int loops) { setLoopType(LeanTweenType.pingPong); loopCount = loops * 2; return this; }
     public LTDescr setLoopOnce() { loopType = LeanTweenType.once; return this; }
     public LTDescr setEaseOutQuad() { ease = t => 1 - (1 - t) * (1 - t); return this; }
     public LTDescr setEaseInOutQuart()
@@ -51,7 +53,6 @@ public class LTDescr
     internal bool Step(float dt)
     {
         if (!target) return true;
-        if (paused) return false;
         if (!started) { started = true; begin?.Invoke(); }
         passed += dt;
         bool end = passed >= time;
@@ -221,8 +222,8 @@ public class LeanTween : MonoBehaviour
         return Number(canvasGroup.gameObject, time, () => canvasGroup.alpha, a => canvasGroup.alpha = a, to);
     }
 
-    public static void pause(GameObject gameObject)
+    public static void cancel(GameObject gameObject)
     {
-        if (runner) foreach (var tween in runner.tweens.Where(t => t.target == gameObject)) tween.paused = true;
+        if (runner) runner.tweens.RemoveAll(t => t.target == gameObject);
     }
 }

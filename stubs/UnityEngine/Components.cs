@@ -91,7 +91,6 @@ namespace UnityEngine
         public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
         public void CrossFade(string stateName, float transitionDuration, int layer) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
-        public void StopPlayback() { }
     }
 
     public class Camera : Behaviour
