@@ -39,7 +39,7 @@ public class HiddenDayTests : Play
         if (day == 7)
         {
             Leaf(lotus, "荷叶6 (1)", V(6, 3));
-            all.localPosition = V(0, 1);
+            all.localPosition = V(0, 1); // off the origin, so the fish's local and world y differ
         }
         if (day == 20) Leaf(lotus, "荷叶5 (4)", V(12, -1));
         if (day == 13)
@@ -170,6 +170,7 @@ public class HiddenDayTests : Play
         Assert.Equal("Main Camera", Camera.main.name);
         Assert.True(skill.interactable);
         Host.Run(3);
+        // A second hidden finish where the droplet came back jumps again into the pond, now inactive.
         Trigger(P.parent, "Hide5", P.localPosition, typeof(HideFinish));
         Host.Run(4);
         Assert.Equal("荷叶8", P.parent.name);

@@ -281,6 +281,7 @@ public class LevelTests : Play
         Host.Run(65);
         var dew = born();
         Assert.Equal(3, dew.Length);
+        // Onto a drop, which the droplet eats; the leaf's next 15 s Born brings the third back.
         p.localPosition = new Vector3(dew[0].localPosition.x, dew[0].localPosition.y, p.localPosition.z);
         Assert.True(Host.RunUntil(() => !dew[0], 5));
         Assert.Equal(2, born().Length);
